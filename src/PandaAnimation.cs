@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// The component on a ball's "smallpanda" child.
+public class PandaAnimation : MonoBehaviour {
+}
