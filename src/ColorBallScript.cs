@@ -30,8 +30,7 @@ public class ColorBallScript : MonoBehaviour {
         // The mark code (0 none, 1 panda, 2 key, 3 chain, 4 spider) is read from the variant
         // before ConvertColor collapses it to a base colour.
         int NumberOfPandaKey = PandaKeyBall(color);
-        //#Region Small Panda/Key Set
-        #region
+        #region Small Panda/Key Set
 
 
       
@@ -75,8 +74,7 @@ public class ColorBallScript : MonoBehaviour {
 
         #endregion
 
-        //#Special Balls set
-        #region
+        #region Special Balls set
         if (color == BallColor.largepanda)
             Anim();
         if (color == BallColor.largepanda || color == BallColor.largekey || color == BallColor.centerball)
