@@ -90,7 +90,7 @@ public class ColorBallScript : MonoBehaviour {
         GetComponent<SpriteRenderer>().sprite = sprites.ToList().Find(item => item.name == "ball_" + mainColor.ToString());
         SetSettings(mainColor);
         // The tag must already exist in the project's tag list, or Unity throws here.
-        gameObject.tag = string.Empty + mainColor;
+        gameObject.tag = mainColor.ToString();
          
         #endregion
 
@@ -116,8 +116,7 @@ public class ColorBallScript : MonoBehaviour {
             {
                 // The second thunder wheel has no rotator and is drawn behind the first one at
                 // order -1.
-                GameObject BottomWheel;
-                BottomWheel=new GameObject();
+                GameObject BottomWheel = new GameObject();
                 BottomWheel.AddComponent<SpriteRenderer>().sprite = thunderWheel2;
                 BottomWheel.GetComponent<SpriteRenderer>().sortingLayerName = "MiddleGround";
                 BottomWheel.GetComponent<SpriteRenderer>().sortingOrder = -1;
