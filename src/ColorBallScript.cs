@@ -64,8 +64,7 @@ public class ColorBallScript : MonoBehaviour {
 
         if (NumberOfPandaKey == 4)
         {
-            // The spider sprite replaces the key sprite that the ternary above assigns to any
-            // nonzero code other than 1.
+            // The spider sprite replaces the key sprite that the ternary above assigns to codes 2 and 4.
             transform.Find("smallpanda").GetComponent<SpriteRenderer>().sprite = smallspider;
             transform.Find("smallpanda").localScale = Vector3.one;
             transform.GetComponent<ball>().isSpiderBall = true;
